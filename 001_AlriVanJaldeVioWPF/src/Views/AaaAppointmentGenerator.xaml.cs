@@ -1,0 +1,13 @@
+namespace AlriVan.JaldeVio.WPF.Views
+{
+    /// <summary>
+    /// Interaction logic for AaaAppointmentGenerator.xaml
+    /// </summary>
+    public partial class AaaAppointmentGenerator
+    {
+        public AaaAppointmentGenerator()
+        {
+            InitializeComponent();
+        }
+    }
+}

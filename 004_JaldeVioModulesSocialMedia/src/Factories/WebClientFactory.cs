@@ -1,0 +1,28 @@
+using ELVIREN.Web.Automation.RestSharp;
+using RestSharp;
+using RestSharp.Authenticators;
+using RestSharp.Serializers.NewtonsoftJson;
+using System.Net;
+
+namespace JaldeVio.Modules.SocialMedia.Factories;
+
+internal static class WebClientFactory
+{
+    public static IWebClient Create()
+    {
+        // Each call builds a new client with its own cookie container, so cookies are never shared
+        // between clients.
+        var client = new RestClient(new Uri("http://api.sync-service.example"))
+        {
+            CookieContainer = new CookieContainer(),
+            Authenticator = new HttpBasicAuthenticator("<USERNAME>", "<PASSWORD>"),
+            Timeout = 5 * 60 * 1000 // 5 minutes
+        };
+
+        client.UseNewtonsoftJson();
+
+        IWebClient webClient = new ELVIREN.Web.Automation.RestSharp.WebClient(client);
+
+        return webClient;
+    }
+}
