@@ -23,12 +23,12 @@ namespace JaldeVio.Data
       return new SqlConnection(_connectionString);
     }
 
-    public IEnumerable<T> Query<T>(string sql, CommandType commandType = CommandType.Text)
+    public IEnumerable<T> Query<T>(string sql, CommandType commandType = CommandType.Text, object param = null)
     {
       using var conn = Create();
       // Dapper's Query buffers all rows by default, so the list is complete before the using block
       // disposes the connection.
-      return conn.Query<T>(sql, commandType: commandType);
+      return conn.Query<T>(sql, param, commandType: commandType);
     }
 
     public int Execute(string sql, object param, CommandType commandType = CommandType.Text)

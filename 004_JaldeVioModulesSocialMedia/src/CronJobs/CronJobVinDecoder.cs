@@ -4,8 +4,6 @@ using System.Threading;
 using JaldeVio.Core;
 using JaldeVio.Modules.SocialMedia.Models;
 using Microsoft.Extensions.Configuration;
-using Prism.Ioc;
-using Prism.Modularity;
 using Serilog;
 
 namespace JaldeVio.Modules.SocialMedia.CronJobs

@@ -1,4 +1,5 @@
 using ELVIREN.Web.Automation.RestSharp;
+using JaldeVio.Core;
 using RestSharp;
 using RestSharp.Authenticators;
 using RestSharp.Serializers.NewtonsoftJson;
@@ -12,7 +13,7 @@ internal static class WebClientFactory
     {
         // Each call builds a new client with its own cookie container, so cookies are never shared
         // between clients.
-        var client = new RestClient(new Uri("http://api.sync-service.example"))
+        var client = new RestClient(new Uri(AppSettings.Configuration["AlriVan:BaseUrl"]))
         {
             CookieContainer = new CookieContainer(),
             Authenticator = new HttpBasicAuthenticator("<USERNAME>", "<PASSWORD>"),

@@ -1,5 +1,5 @@
 using System;
-using JaldeVio.Services.Interfaces;
+using JaldeVio.Core.Contract;
 
 namespace JaldeVio.Services.Models
 {

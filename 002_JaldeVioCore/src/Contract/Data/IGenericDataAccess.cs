@@ -5,7 +5,7 @@ namespace JaldeVio.Core.Contract.Data
 {
     public interface IGenericDataAccess
     {
-        public IEnumerable<T> Query<T>(string sql, CommandType commandType = CommandType.Text);
+        public IEnumerable<T> Query<T>(string sql, CommandType commandType = CommandType.Text, object param = null);
         /// <summary>
         /// Returns the count reported by the command, typically the number of rows affected.
         /// </summary>

@@ -1,7 +1,8 @@
 using System.Data;
 using System.Data.SqlClient;
 using Dapper;
-using JaldeVio.Services.Interfaces;
+using JaldeVio.Core.Contract;
+using JaldeVio.Core.Contract.Data;
 using JaldeVio.Services.Models;
 using Microsoft.Extensions.Configuration;
 using Serilog;
