@@ -52,18 +52,18 @@ public class DataAccessTests
     public void DatabaseAccess_StoresReviewsAndFindsUndecodedVins()
     {
         var database = DatabaseAccess.Instance;
-        Assert.Null(database.GetLatestYelpRecord(501));
+        Assert.Null(database.GetLatestYelpRecord(901));
         database.InsertYelpRecords(new[]
         {
-            new YelpModel { AccountId = 501, Name = "Old", City = "Austin", State = "TX", Date = "1/1/2024", Rating = "4", Comments = "ok", RequestURL = "u" },
-            new YelpModel { AccountId = 501, Name = "New", City = "Austin", State = "TX", Date = "2/1/2024", Rating = "5", Comments = "it's great", RequestURL = "u" },
+            new YelpModel { AccountId = 901, Name = "Old", City = "Austin", State = "TX", Date = "1/1/2024", Rating = "4", Comments = "ok", RequestURL = "u" },
+            new YelpModel { AccountId = 901, Name = "New", City = "Austin", State = "TX", Date = "2/1/2024", Rating = "5", Comments = "it's great", RequestURL = "u" },
         });
-        Assert.Equal("New", database.GetLatestYelpRecord(501).Name);
-        Assert.Equal("it's great", database.GetLatestYelpRecord(501).Comments);
-        Assert.Equal(2, database.GetYelpCount(501));
-        Assert.Equal(0, database.GetYelpCount(502));
+        Assert.Equal("New", database.GetLatestYelpRecord(901).Name);
+        Assert.Equal("it's great", database.GetLatestYelpRecord(901).Comments);
+        Assert.Equal(2, database.GetYelpCount(901));
+        Assert.Equal(0, database.GetYelpCount(902));
 
-        _standIns.Sql.RunScript("INSERT INTO Vins (Vin, Vin8, Vin10) VALUES ('1HGCM82633A004352', '1HGCM826', '3'), ('5YJ3E1EA7KF317000', '5YJ3E1EA', 'K');");
+        _standIns.Sql.RunScript("DELETE FROM Vins; DELETE FROM DecodedVins; INSERT INTO Vins (Vin, Vin8, Vin10) VALUES ('1HGCM82633A004352', '1HGCM826', '3'), ('5YJ3E1EA7KF317000', '5YJ3E1EA', 'K');");
         database.InsertVin(new VinInsertModel { Vin8 = "1HGCM826", Vin10 = "3", Year = 2003, AMake = "Honda", Success = true });
         Assert.Equal(new[] { "5YJ3E1EA7KF317000" }, database.GetVins().Select(x => x.Vin));
     }

@@ -1,4 +1,6 @@
+using Dapper;
 using JaldeVio.Core;
+using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.Configuration;
 using SqlServerStandIn;
 using Xunit;
@@ -13,6 +15,13 @@ public sealed class StandIns : IDisposable
 {
     public TdsServer Sql { get; }
 
+    public WebApplication Services { get; }
+
+    /// <summary>
+    /// The base address of the services stand-in, without a trailing slash.
+    /// </summary>
+    public string ServicesUrl { get; }
+
     public IConfigurationRoot Configuration { get; }
 
     public StandIns()
@@ -20,7 +29,17 @@ public sealed class StandIns : IDisposable
         Sql = new TdsServer(Path.Combine(Path.GetTempPath(), $"jaldevio-{Guid.NewGuid():N}.db"), 0,
             Path.Combine(AppContext.BaseDirectory, "Schema.sql"));
         Sql.Start();
-        var settings = new Dictionary<string, string>();
+        Services = ServicesStandIn.Services.Build(Path.Combine(AppContext.BaseDirectory, "data.json"), "http://127.0.0.1:0");
+        Services.StartAsync().GetAwaiter().GetResult();
+        ServicesUrl = Services.Urls.First();
+        var settings = new Dictionary<string, string>
+        {
+            ["AlriVan:BaseUrl"] = $"{ServicesUrl}/alrivan/",
+            ["RSP:BaseUrl"] = $"{ServicesUrl}/rsp/",
+            ["ShopBoss:BaseUrl"] = ServicesUrl,
+            ["SocialMediaScrape:GoogleUrl"] = ServicesUrl,
+            ["SocialMediaScrape:YelpUrl"] = ServicesUrl,
+        };
         foreach (var name in new[] { "AutoRepairSMS", "CSI", "AccountInfo", "AutoRepairSMSTransferInfo", "Default" })
         {
             settings[$"ConnectionStrings:{name}"] = $"Data Source=127.0.0.1,{Sql.Port};Initial Catalog={name};User ID=test;Password=test;Encrypt=false";
@@ -33,7 +52,17 @@ public sealed class StandIns : IDisposable
         AppSettings.Configuration = Configuration;
     }
 
-    public void Dispose() => Sql.Dispose();
+    /// <summary>
+    /// Runs T-SQL on the stand-in's database, for a test's own rows.
+    /// </summary>
+    public IEnumerable<dynamic> Query(string sql) =>
+        new System.Data.SqlClient.SqlConnection(Configuration.GetConnectionString("Default")).Query(sql);
+
+    public void Dispose()
+    {
+        Services.StopAsync().GetAwaiter().GetResult();
+        Sql.Dispose();
+    }
 }
 
 [CollectionDefinition("StandIns")]

@@ -20,6 +20,8 @@ namespace JaldeVio.Modules.SocialMedia.CronJobs
     {
         private ILogger Log { get; } = Serilog.Log.ForContext<CronJobGoogleScraper>();
 
+        private readonly string _googleUrl;
+
         public CronJobGoogleScraper(IConfiguration configuration) : this(
             configuration.GetSection("SocialMediaScrape").Get<SocialMediaScrapConfig>())
         {
@@ -29,6 +31,7 @@ namespace JaldeVio.Modules.SocialMedia.CronJobs
             config.CronExpression,
             TimeZoneInfo.FindSystemTimeZoneById(config.TimezoneId))
         {
+            _googleUrl = config.GoogleUrl;
         }
 
         /// <summary>
@@ -166,16 +169,16 @@ namespace JaldeVio.Modules.SocialMedia.CronJobs
             return googleReviews;
         }
 
-        private static string GetInitialUrl(string hexValue)
+        private string GetInitialUrl(string hexValue)
         {
             return
-                $"https://www.google.co.in/async/reviewDialog?ei=AK-CWoS-H4f4vATi1ZfgDQ&async=feature_id:0x0%3A0x{hexValue},review_source:All%20reviews,sort_by:newestFirst,start_index:0,partner_start_index:0,is_owner:false,filter_text:,async_id_prefix:,_pms:s,_fmt:pc,max_num:20";
+                $"{_googleUrl}/async/reviewDialog?ei=AK-CWoS-H4f4vATi1ZfgDQ&async=feature_id:0x0%3A0x{hexValue},review_source:All%20reviews,sort_by:newestFirst,start_index:0,partner_start_index:0,is_owner:false,filter_text:,async_id_prefix:,_pms:s,_fmt:pc,max_num:20";
         }
 
-        private static string GetPaginatedUrl(string hexValue, string token)
+        private string GetPaginatedUrl(string hexValue, string token)
         {
             return
-                $"https://www.google.co.in/async/reviewDialog?ei=AK-CWoS-H4f4vATi1ZfgDQ&async=feature_id:0x0%3A0x{hexValue},review_source:All%20reviews,sort_by:newestFirst,next_page_token:{token},partner_start_index:0,is_owner:false,filter_text:,async_id_prefix:,_pms:s,_fmt:pc,max_num:20";
+                $"{_googleUrl}/async/reviewDialog?ei=AK-CWoS-H4f4vATi1ZfgDQ&async=feature_id:0x0%3A0x{hexValue},review_source:All%20reviews,sort_by:newestFirst,next_page_token:{token},partner_start_index:0,is_owner:false,filter_text:,async_id_prefix:,_pms:s,_fmt:pc,max_num:20";
 
         }
         /// <summary>

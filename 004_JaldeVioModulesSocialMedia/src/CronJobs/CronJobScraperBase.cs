@@ -64,6 +64,7 @@ public abstract class CronJobScraperBase : CronJobServiceBase
                         {
                             Log.Warning("Bad Url: {0}", item.Url);
                             DatabaseAccess.Instance.InsertSocialMediaBadUrl(item);
+                            badItems.Add(item);
                         }
                     }
 

@@ -19,7 +19,7 @@ namespace JaldeVio.Modules.SocialMedia.CronJobs
     public class CronJobSureCriticScraper : CronJobScraperBase
     {
         private System.Net.IWebProxy _proxy;
-        private ILogger Log { get; } = Serilog.Log.ForContext<CronJobYelpScraper>();
+        private ILogger Log { get; } = Serilog.Log.ForContext<CronJobSureCriticScraper>();
 
         public CronJobSureCriticScraper(IConfigurationRoot configuration) : this(
             configuration.GetSection("SocialMediaScrape").Get<SocialMediaScrapConfig>())

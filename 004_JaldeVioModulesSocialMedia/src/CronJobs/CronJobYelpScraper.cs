@@ -24,6 +24,8 @@ namespace JaldeVio.Modules.SocialMedia.CronJobs
 
         public bool UseApi { get; } = true;
 
+        private readonly string _yelpUrl;
+
         private IWebDriver _driver;
         private IRestClient _client;
 
@@ -34,6 +36,7 @@ namespace JaldeVio.Modules.SocialMedia.CronJobs
 
         public CronJobYelpScraper(SocialMediaScrapConfig config) : base(config.CronExpression, TimeZoneInfo.FindSystemTimeZoneById(config.TimezoneId))
         {
+            _yelpUrl = config.YelpUrl;
 
         }
 
@@ -105,7 +108,7 @@ namespace JaldeVio.Modules.SocialMedia.CronJobs
         #region Yelp with rest api with nuny  search
         public IEnumerable<YelpModel> ParseYelpReviewRestApi(string url, int accountId, YelpModel latest)
         {
-            var client = new RestClient("https://www.yelp.com")
+            var client = new RestClient(_yelpUrl)
             {
                 CookieContainer = new CookieContainer()
             };

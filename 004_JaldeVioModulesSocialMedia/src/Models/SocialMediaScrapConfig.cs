@@ -11,5 +11,12 @@ namespace JaldeVio.Modules.SocialMedia.Models
         /// System time zone id passed to TimeZoneInfo.FindSystemTimeZoneById.
         /// </summary>
         public string TimezoneId { get; set; }
+
+        /// <summary>
+        /// Where the Google and Yelp review pages are fetched from.
+        /// </summary>
+        public string GoogleUrl { get; set; }
+
+        public string YelpUrl { get; set; }
     }
 }
