@@ -1,6 +1,10 @@
+using AlriVan.JaldeVio.WPF.DataAccesses;
 using AlriVan.JaldeVio.WPF.Models;
 using AlriVan.JaldeVio.WPF.Views;
+using JaldeVio.Core;
 using JaldeVio.Core.Utils;
+using JaldeVio.DataAccesses;
+using Microsoft.Extensions.Configuration;
 using Prism.DryIoc;
 using Prism.Ioc;
 using Prism.Modularity;
@@ -26,7 +30,7 @@ namespace AlriVan.JaldeVio.WPF
             .Enrich.WithEnvironmentUserName()
             .Enrich.WithProperty("IP", NetworkUtils.GetLocalIPAddress())
             .WriteTo.Sink(_sink)
-            .WriteTo.Seq(AlriVan.Libraries.Commons.Constants.SeqUrl, apiKey: "YOUR_SEQ_API_KEY")
+            .WriteTo.Seq(global::JaldeVio.Core.Constants.SeqUrl, apiKey: "YOUR_SEQ_API_KEY")
             .Enrich.WithProperty("Application", "JaldeVio")
             .CreateLogger();
 
@@ -36,6 +40,17 @@ namespace AlriVan.JaldeVio.WPF
         protected override System.Windows.Window CreateShell()
         {
             return Container.Resolve<MainWindow>();
+        }
+
+        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.RegisterInstance<IConfiguration>(AppSettings.Configuration);
+            containerRegistry.RegisterInstance(AppSettings.Configuration);
+            containerRegistry.RegisterInstance(_sink);
+            containerRegistry.RegisterSingleton<CsiDataAccess>();
+            containerRegistry.RegisterSingleton<AutoRepairSmsDataAccess>();
+            containerRegistry.RegisterSingleton<AccountInfoDataAccess>();
+            containerRegistry.RegisterSingleton<AutoRepairSMSTransferInfoDataAccess>();
         }
 
         protected override void ConfigureModuleCatalog(IModuleCatalog moduleCatalog)

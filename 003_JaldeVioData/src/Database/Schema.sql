@@ -93,6 +93,13 @@ CREATE TABLE PasswordResetSent (
     SentOn DATETIME NOT NULL DEFAULT GETDATE()
 );
 GO
+-- Clears an account's sync checkpoints, so its next sync starts over (the RSP updater page).
+CREATE PROCEDURE [dbo].[ResetSyncData] @BigId NVARCHAR(50)
+AS
+BEGIN
+    DELETE FROM SyncTable WHERE AccountID = @BigId
+END
+GO
 IF DB_ID('csi') IS NULL CREATE DATABASE csi
 GO
 USE csi
