@@ -227,9 +227,8 @@ namespace AlriVan.JaldeVio.WPF.ViewModels
 					ServiceStatus = sc.Status;
 					Log.Debug("Service status: {0}", sc.Status);
 				}
-				// This check uses the fixed name "AlriVan", while killing uses the configured
-				// application name, so the two can refer to different processes.
-				HasRunningApp = Process.GetProcessesByName("AlriVan").Length > 0;
+				// The same configured application name that killing uses.
+				HasRunningApp = Process.GetProcessesByName(appName).Length > 0;
 				Log.Debug("Has running app: {0}", HasRunningApp);
 
 				IsBusy = false;

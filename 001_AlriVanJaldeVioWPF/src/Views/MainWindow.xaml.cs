@@ -1,4 +1,5 @@
 using System.Windows;
+using AlriVan.JaldeVio.WPF.Models;
 using MaterialDesignExtensions.Controls;
 using MaterialDesignThemes.Wpf;
 
@@ -10,11 +11,12 @@ namespace AlriVan.JaldeVio.WPF.Views
     public partial class MainWindow : MaterialWindow
     {
         /// <summary>
-        /// Only loads the XAML; the window adds no behaviour of its own.
+        /// Loads the XAML and shows the log dialog, fed by the App's in-memory sink, in its tab.
         /// </summary>
-        public MainWindow()
+        public MainWindow(InMemorySink sink)
         {
             InitializeComponent();
+            LogTab.Content = new LogDialog(sink);
         }
     }
 }

@@ -162,6 +162,6 @@ public class SocialMediaSyncPageViewModel : BindableBase
 
     void ExecuteCancelCommand()
     {
-        var cts = new CancellationTokenSource();
+        _cts?.Cancel();
     }
 }
