@@ -5,6 +5,7 @@
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
 
 namespace SqlServerStandIn;
@@ -48,8 +49,8 @@ public class TdsServer : IDisposable
 
     public void RunScript(string script)
     {
-        foreach (var batch in System.Text.RegularExpressions.Regex.Split(script, @"^\s*GO\s*$",
-                     System.Text.RegularExpressions.RegexOptions.Multiline | System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+        foreach (var batch in Regex.Split(script, @"^\s*GO\s*$",
+                     RegexOptions.Multiline | RegexOptions.IgnoreCase))
         {
             if (string.IsNullOrWhiteSpace(batch)) continue;
             var results = Execute(batch, new Dictionary<string, object>());
@@ -224,8 +225,8 @@ public class TdsServer : IDisposable
             try
             {
                 // One file holds every database: USE and CREATE DATABASE have nothing to do.
-                tsql = System.Text.RegularExpressions.Regex.Replace(tsql, @"^(\s*--[^\n]*\n)+", string.Empty);
-                if (System.Text.RegularExpressions.Regex.IsMatch(tsql, @"^\s*(USE\s|IF\s+DB_ID)", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+                tsql = Regex.Replace(tsql, @"^(\s*--[^\n]*\n)+", string.Empty);
+                if (Regex.IsMatch(tsql, @"^\s*(USE\s|IF\s+DB_ID)", RegexOptions.IgnoreCase))
                 {
                     return results;
                 }
