@@ -55,8 +55,11 @@ public sealed class StandIns : IDisposable
     /// <summary>
     /// Runs T-SQL on the stand-in's database, for a test's own rows.
     /// </summary>
-    public IEnumerable<dynamic> Query(string sql) =>
-        new System.Data.SqlClient.SqlConnection(Configuration.GetConnectionString("Default")).Query(sql);
+    public IEnumerable<dynamic> Query(string sql)
+    {
+        using var connection = new System.Data.SqlClient.SqlConnection(Configuration.GetConnectionString("Default"));
+        return connection.Query(sql);
+    }
 
     public void Dispose()
     {
