@@ -8,8 +8,8 @@ namespace JaldeVio.Core
 
         /// <summary>
         /// The development endpoint is used only when the machine-level variable equals "1"; any
-        /// other value selects the other server.
+        /// other value selects the server that the SeqUrl setting names.
         /// </summary>
-        public static string SeqUrl => System.Environment.GetEnvironmentVariable("AlriVanSeqDevelopment", System.EnvironmentVariableTarget.Machine) == "1" ? "http://seq-dev.example:5341/" : "http://203.0.113.10:5341/";
+        public static string SeqUrl => System.Environment.GetEnvironmentVariable("AlriVanSeqDevelopment", System.EnvironmentVariableTarget.Machine) == "1" ? "http://seq-dev.example:5341/" : AppSettings.Configuration["SeqUrl"];
     }
 }

@@ -58,21 +58,21 @@ namespace AlriVan.JaldeVio.WPF.ViewModels
 		/// <summary>
 		/// Resets the row's sync checkpoints on AutoRepairSMS, so its next sync starts over.
 		/// </summary>
-		public DelegateCommand<SelectableRspSettingsItem> ExecuteProcedureCommand => _executeProcedureCommand ??= new DelegateCommand<SelectableRspSettingsItem>(item =>
+		public DelegateCommand<SelectableRspSettingsItem> ExecuteProcedureCommand => _executeProcedureCommand ?? (_executeProcedureCommand = new DelegateCommand<SelectableRspSettingsItem>(item =>
 		{
 			using var connection = new SqlConnection(_connectionString);
 			var rows = connection.Execute("[dbo].[ResetSyncData]", new { item.BigId }, commandType: CommandType.StoredProcedure);
 			Log.Information("Sync data reset for {0}: {1} row(s)", item.BigId, rows);
-		});
+		}));
 
-		public DelegateCommand<SelectableRspSettingsItem> UpdateRspSettingsCommand => _updateRspSettingsCommand ??= new DelegateCommand<SelectableRspSettingsItem>(item =>
-			AlriVanSettingsHandler.UpdateRspSettings(item, Items?.Count(x => x.IsSelected) ?? 0));
+		public DelegateCommand<SelectableRspSettingsItem> UpdateRspSettingsCommand => _updateRspSettingsCommand ?? (_updateRspSettingsCommand = new DelegateCommand<SelectableRspSettingsItem>(item =>
+			AlriVanSettingsHandler.UpdateRspSettings(item, Items?.Count(x => x.IsSelected) ?? 0)));
 
 		/// <summary>
 		/// Opens the portal in Chrome and signs in with the row's login; the browser stays open for
 		/// the user.
 		/// </summary>
-		public DelegateCommand<SelectableRspSettingsItem> OpenChromeCommand => _openChromeCommand ??= new DelegateCommand<SelectableRspSettingsItem>(item =>
+		public DelegateCommand<SelectableRspSettingsItem> OpenChromeCommand => _openChromeCommand ?? (_openChromeCommand = new DelegateCommand<SelectableRspSettingsItem>(item =>
 		{
 			var driver = SeleniumUtils.GetChromeWebDriver();
 			driver.Navigate().GoToUrl(_portalUrl);
@@ -80,6 +80,6 @@ namespace AlriVan.JaldeVio.WPF.ViewModels
 			var password = driver.FindElement(By.Name("password"));
 			password.SendKeys(item.PortalPassword);
 			password.Submit();
-		});
+		}));
 	}
 }
