@@ -30,6 +30,7 @@ public class RulesTests
     {
         // Yelp: trimmed fields, Comments left out.
         Assert.Equal(Yelp(), Yelp(name: " Joe "));
+        Assert.Equal(Yelp().GetHashCode(), Yelp(name: " Joe ").GetHashCode());
         Assert.Equal(Yelp(), Yelp(comments: "Other"));
         Assert.NotEqual(Yelp(), Yelp(name: "Jim"));
         Assert.False(Yelp().Equals(null));

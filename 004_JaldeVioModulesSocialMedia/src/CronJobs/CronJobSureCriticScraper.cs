@@ -117,10 +117,9 @@ namespace JaldeVio.Modules.SocialMedia.CronJobs
                 string nextPageLink = document.DocumentNode.SelectSingleNode("//a[contains(@class, 'next_page')]")
                     ?.GetAttributeValue("href", string.Empty);
 
-                // Throws below when no review rows are found, because SelectNodes returns null.
                 var comments = GetText(response.Content, "\\('\\.reviews-container'\\)\\.html\\(\\\"(.*?)\\\"\\);");
                 document.LoadHtml(comments);
-                var reviews = document.DocumentNode.SelectNodes("//div[contains(@class, 'review-row')]");
+                var reviews = document.DocumentNode.SelectNodes("//div[contains(@class, 'review-row')]") ?? Enumerable.Empty<HtmlNode>();
                 foreach (var review in reviews)
                 {
                     var name = review.SelectSingleNode(".//div[contains(@class, 'reviewer')]/span")?.InnerText;

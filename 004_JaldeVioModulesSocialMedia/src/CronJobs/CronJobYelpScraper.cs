@@ -291,8 +291,8 @@ namespace JaldeVio.Modules.SocialMedia.CronJobs
                 {
                     var name = item.SelectSingleNode(".//div[contains(@class, 'user-passport-info')]/span/a")?.InnerText;
                     var locations = item.SelectSingleNode(".//div[contains(@class, 'user-passport-info')]/div/div/span")?.InnerText.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                    var city = locations?.ElementAtOrDefault(0).Trim();
-                    var state = locations?.ElementAtOrDefault(1).Trim();
+                    var city = locations?.ElementAtOrDefault(0)?.Trim();
+                    var state = locations?.ElementAtOrDefault(1)?.Trim();
                     // A missing aria-label falls back to "-1 star rating", which the regex turns
                     // into "-1".
                     var ratingText = item.SelectSingleNode(".//div[contains(@class, 'i-stars__')]")?.GetAttributeValue("aria-label", "-1 star rating");
@@ -309,8 +309,8 @@ namespace JaldeVio.Modules.SocialMedia.CronJobs
                     var model = new YelpModel()
                     {
                         Name = name.Trim(),
-                        City = city.Trim(),
-                        State = state.Trim(),
+                        City = city?.Trim(),
+                        State = state?.Trim(),
                         Comments = comments.Trim(),
                         Date = date.Trim(),
                         Rating = rating.Trim(),

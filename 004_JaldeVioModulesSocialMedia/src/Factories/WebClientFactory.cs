@@ -13,7 +13,13 @@ internal static class WebClientFactory
     {
         // Each call builds a new client with its own cookie container, so cookies are never shared
         // between clients.
-        var client = new RestClient(new Uri(AppSettings.Configuration["AlriVan:BaseUrl"]))
+        var baseUrl = new Uri(AppSettings.Configuration["AlriVan:BaseUrl"]);
+        // Basic credentials travel in clear text over http, so only https or this machine's
+        // loopback gets them.
+        if (baseUrl.Scheme != Uri.UriSchemeHttps && !baseUrl.IsLoopback)
+            throw new InvalidOperationException($"AlriVan:BaseUrl must use https: {baseUrl}");
+
+        var client = new RestClient(baseUrl)
         {
             CookieContainer = new CookieContainer(),
             Authenticator = new HttpBasicAuthenticator("<USERNAME>", "<PASSWORD>"),

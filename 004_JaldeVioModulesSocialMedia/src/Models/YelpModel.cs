@@ -50,17 +50,17 @@ public class YelpModel : ISocialMediaItem
     }
 
     /// <summary>
-    /// Hashes the fields untrimmed and without AccountId.
+    /// Hashes the fields trimmed, as Equals compares them, and without AccountId.
     /// </summary>
     public override int GetHashCode()
     {
         return Tuple.Create(
-            this.Name,
-            this.City,
-            this.State,
-            this.Date,
-            this.RequestURL,
-            this.Rating).GetHashCode();
+            this.Name?.Trim(),
+            this.City?.Trim(),
+            this.State?.Trim(),
+            this.Date?.Trim(),
+            this.RequestURL?.Trim(),
+            this.Rating?.Trim()).GetHashCode();
     }
 }
 }
