@@ -14,6 +14,7 @@ namespace JaldeVio.Core
     public class CronJobServiceBase : IDisposable
     {
         private Timer _timer;
+        private volatile bool _stopped;
         private readonly CronExpression _expression;
         private readonly TimeZoneInfo _timeZoneInfo;
 
@@ -29,6 +30,7 @@ namespace JaldeVio.Core
 
         public virtual void Start()
         {
+            _stopped = false;
             // The DateTime converts implicitly to a DateTimeOffset, which selects the overload
             // taking an explicit first occurrence.
             ScheduleJob(DateTime.Now.AddSeconds(5f));
@@ -61,9 +63,10 @@ namespace JaldeVio.Core
                     _timer = null;
 
                     // The next occurrence is computed only after DoWork returns, so runs never
-                    // overlap.
+                    // overlap, and not at all once Stop or Dispose was called during the run.
                     DoWork();
-                    ScheduleJob();
+                    if (!_stopped)
+                        ScheduleJob();
                 };
 
                 _timer.Start();
@@ -90,7 +93,8 @@ namespace JaldeVio.Core
                     _timer = null;
 
                     DoWork();
-                    ScheduleJob();
+                    if (!_stopped)
+                        ScheduleJob();
                 };
 
                 _timer.Start();
@@ -111,11 +115,13 @@ namespace JaldeVio.Core
 
         public virtual void Stop()
         {
+            _stopped = true;
             _timer?.Stop();
         }
 
         public virtual void Dispose()
         {
+            _stopped = true;
             _timer?.Dispose();
         }
 

@@ -2,6 +2,7 @@ using JaldeVio.Core;
 using JaldeVio.Modules.SocialMedia;
 using JaldeVio.Modules.SocialMedia.CronJobs;
 using JaldeVio.Modules.SocialMedia.Models;
+using Microsoft.Extensions.Configuration;
 using Xunit;
 
 namespace JaldeVio.Tests;
@@ -44,6 +45,22 @@ public class JobTests
     {
         var error = Assert.Throws<Exception>(() => RspClient.Instance.Login("rsp-user", "wrong"));
         Assert.Equal("Invalid username or password", error.Message);
+    }
+
+    [Fact]
+    public void AlriVanClient_SendsItsCredentialsOnlyOverHttpsOrLoopback()
+    {
+        Assert.NotEmpty(AlriVanClient.Instance.GetRspSettings());
+
+        AppSettings.Configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["AlriVan:BaseUrl"] = "http://alrivan.invalid/" }).Build();
+        try
+        {
+            Assert.Throws<InvalidOperationException>(() => AlriVanClient.Instance.GetRspSettings());
+        }
+        finally
+        {
+            AppSettings.Configuration = _standIns.Configuration;
+        }
     }
 
     [Fact]
@@ -113,22 +130,39 @@ public class JobTests
     }
 
     [Fact]
-    public void Schedule_StartRunsDoWorkAfterFiveSeconds()
+    public void Schedule_StartRunsDoWorkAfterFiveSecondsAndStopDuringARunEndsTheSchedule()
     {
         using var job = new CountingJob();
         job.Start();
         Assert.True(job.Ran.Wait(TimeSpan.FromSeconds(15)));
         job.Stop();
+        job.Finish.Release();
+        Thread.Sleep(500);
+        Assert.Equal(0, job.Scheduled);
     }
 
     private class CountingJob : CronJobServiceBase
     {
         public SemaphoreSlim Ran { get; } = new(0);
 
+        public SemaphoreSlim Finish { get; } = new(0);
+
+        public int Scheduled { get; private set; }
+
         public CountingJob() : base("0 0 1 1 *", TimeZoneInfo.Utc)
         {
         }
 
-        public override void DoWork(CancellationToken ct = default) => Ran.Release();
+        public override void DoWork(CancellationToken ct = default)
+        {
+            Ran.Release();
+            Finish.Wait();
+        }
+
+        protected override void ScheduleJob()
+        {
+            Scheduled++;
+            base.ScheduleJob();
+        }
     }
 }
