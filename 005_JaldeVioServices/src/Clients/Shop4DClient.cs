@@ -38,12 +38,12 @@ namespace JaldeVio.Services.Clients
             var res = Client.Post(req);
             // A failed or empty response leaves the key empty, which is turned into an exception
             // below.
-            var response = JsonConvert.DeserializeObject<LoginResponse>(res.Content);
-            // A missing key means login failed, and the service's Error text becomes the exception
-            // message.
-            if (String.IsNullOrEmpty(response.AuthenticationKey))
+            var response = JsonConvert.DeserializeObject<LoginResponse>(res.Content ?? string.Empty);
+            // A missing key means login failed, and the service's Error text, or else the
+            // transport's, becomes the exception message.
+            if (String.IsNullOrEmpty(response?.AuthenticationKey))
             {
-                throw new AuthenticationException(response.Error);
+                throw new AuthenticationException(response?.Error ?? res.ErrorMessage);
             }
 
             return response.AuthenticationKey;
