@@ -108,9 +108,9 @@ namespace AlriVan.JaldeVio.WPF.ViewModels
 					else
 					{
 						sc.Start();
-						// Waits with no time limit; a service that never reaches Running keeps the
-						// screen busy indefinitely.
-						sc.WaitForStatus(ServiceControllerStatus.Running);
+						// A service that does not reach Running in time throws, and the catch below
+						// clears busy and shows the error.
+						sc.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromMinutes(1));
 						// Runs while busy is still set, so its CanExecute is false; the status is
 						// set directly just below.
 						RefreshCommand.Execute();
@@ -149,7 +149,7 @@ namespace AlriVan.JaldeVio.WPF.ViewModels
 					else
 					{
 						sc.Stop();
-						sc.WaitForStatus(ServiceControllerStatus.Stopped);
+						sc.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromMinutes(1));
 						RefreshCommand.Execute();
 					}
 
@@ -180,10 +180,17 @@ namespace AlriVan.JaldeVio.WPF.ViewModels
 
 				foreach (var process in processes)
 				{
-					// A process that has exited since the listing throws here, which stops the
-					// loop and skips the remaining processes.
-					process.Kill();
-					Log.Debug("{0} process killed", process.Id);
+					// A process that has exited since the listing, or cannot be killed, is logged
+					// and the loop goes on to the rest.
+					try
+					{
+						process.Kill();
+						Log.Debug("{0} process killed", process.Id);
+					}
+					catch (Exception ex)
+					{
+						Log.Warning(ex, "Failed to kill process {0}", process.Id);
+					}
 				}
 				// Checks again right after the kill calls; processes that have not yet finished
 				// exiting still count as running.

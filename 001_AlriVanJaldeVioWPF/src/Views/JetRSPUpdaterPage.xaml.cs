@@ -65,7 +65,7 @@ namespace AlriVan.JaldeVio.WPF.Views
         /// </summary>
         private void datagrid1_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            if (datagrid1.SelectedItem == null)
+            if (datagrid1.SelectedItem == null || datagrid1.CurrentColumn == null)
                 return;
 
             if (DataContext is not JetRSPUpdaterPageViewModel vm)

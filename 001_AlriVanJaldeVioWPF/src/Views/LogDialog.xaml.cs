@@ -21,13 +21,16 @@ namespace AlriVan.JaldeVio.WPF.Views
         private void PublishLogs(string message)
         {
             // Above 100 entries the bottom one is dropped first, so the list stays at 101.
-            // Dispatcher.Invoke lets callers on other threads update the list.
-            if (LogListBox.Items.Count > 100)
+            // Dispatcher.Invoke lets callers on other threads read and update the list.
+            Dispatcher.Invoke(() =>
             {
-                Dispatcher.Invoke(() => { LogListBox.Items.RemoveAt(LogListBox.Items.Count - 1); });
-            }
+                if (LogListBox.Items.Count > 100)
+                {
+                    LogListBox.Items.RemoveAt(LogListBox.Items.Count - 1);
+                }
 
-            Dispatcher.Invoke(() => { LogListBox.Items.Insert(0, message); });
+                LogListBox.Items.Insert(0, message);
+            });
         }
 
 
