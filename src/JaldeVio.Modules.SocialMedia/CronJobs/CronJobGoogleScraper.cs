@@ -80,16 +80,16 @@ namespace JaldeVio.Modules.SocialMedia.CronJobs
                 subIndexof = strSub.IndexOf(breakURL);
                 strSub = strSub.Substring(subIndexof, strSub.Length - subIndexof).Replace(breakURL, "");
                 // Throws if no comma follows, which the catch turns into an empty result.
-                string getHexValue = strSub.Substring(0, strSub.IndexOf(','));
+                string hexValue = strSub.Substring(0, strSub.IndexOf(','));
 
                 IWebProxy webProxy = AlriVanClient.Instance.GetProxy();
-                var _retVal = AlriVanClient.Instance.GetUsingProxy(GetInitialUrl(getHexValue), webProxy);
+                var responseText = AlriVanClient.Instance.GetUsingProxy(GetInitialUrl(hexValue), webProxy);
                 var doc = new HtmlDocument();
                 // If the marker is missing, indexof is -1 and Substring throws, so an unexpected
                 // response ends the scrape with no records.
-                int indexof = _retVal.IndexOf(IndexOfResponse);
+                int indexof = responseText.IndexOf(IndexOfResponse);
 
-                var sub = _retVal.Substring(indexof);
+                var sub = responseText.Substring(indexof);
                 doc.LoadHtml(sub);
 
                 // Commas are removed before the first digit run is taken, so "1,234 reviews" gives
@@ -98,7 +98,7 @@ namespace JaldeVio.Modules.SocialMedia.CronJobs
 
                 // These two values are only logged; a missing span gives null or the default label
                 // and does not stop the scrape.
-                var _ggl_thirdScraperValue = doc.DocumentNode.SelectSingleNode("//span[contains(@class,'GrWnYc')]")
+                var ratingLabel = doc.DocumentNode.SelectSingleNode("//span[contains(@class,'GrWnYc')]")
                     ?.GetAttributeValue("aria-label", "Rated NA out of 5");
                 var _ggl_secondScraperValue =
                     doc.DocumentNode.SelectSingleNode("//span[contains(@class,'z5jxId')]")?.InnerText;
@@ -106,7 +106,7 @@ namespace JaldeVio.Modules.SocialMedia.CronJobs
                 // The overall rating is read but not stored; a missing node throws and aborts the
                 // whole account.
                 string ovrAvg = doc.DocumentNode.SelectSingleNode(OverAllRating).InnerHtml;
-                Log.Verbose("{0} {1}", _ggl_thirdScraperValue, _ggl_secondScraperValue);
+                Log.Verbose("{0} {1}", ratingLabel, _ggl_secondScraperValue);
 
                 // Each review is compared with latest through Equals, so the match depends on how
                 // GoogleModel defines equality.
@@ -135,10 +135,10 @@ namespace JaldeVio.Modules.SocialMedia.CronJobs
                     {
                         break;
                     }
-                    _retVal = AlriVanClient.Instance.GetUsingProxy(GetPaginatedUrl(getHexValue, token), webProxy);
+                    responseText = AlriVanClient.Instance.GetUsingProxy(GetPaginatedUrl(hexValue, token), webProxy);
                     doc = new HtmlDocument();
-                    indexof = _retVal.IndexOf(IndexOfResponse);
-                    strSub = _retVal;
+                    indexof = responseText.IndexOf(IndexOfResponse);
+                    strSub = responseText;
                     subIndexof = indexof;
                     sub = strSub.Substring(subIndexof, strSub.Length - subIndexof);
                     doc.LoadHtml(sub);
@@ -222,7 +222,7 @@ namespace JaldeVio.Modules.SocialMedia.CronJobs
         }
 
         protected override IList<SocialMediaUrlModel> GetItems() =>
-            DatabaseAccess.Instance.GetScrapingUrls("GoogleReview");
+            DatabaseAccess.Instance.GetScrapingUrls(ScrapConstants.Google);
 
         /// <summary>
         /// Parses each review node on one page. Author, date, rating and description carry over
@@ -247,44 +247,44 @@ namespace JaldeVio.Modules.SocialMedia.CronJobs
             string StarRating = string.Empty;
             string Description = string.Empty;
 
-            HtmlNodeCollection getAllReviewsDoc = doc.DocumentNode.SelectNodes(getReviews);
-            if (getAllReviewsDoc == null)
+            HtmlNodeCollection reviewNodes = doc.DocumentNode.SelectNodes(getReviews);
+            if (reviewNodes == null)
             {
                 yield break;
             }
 
             // One document is reused for every review; LoadHtml replaces its contents each time.
-            var getHtmlDoc = new HtmlDocument();
-            foreach (var get1stHtmlDoc in getAllReviewsDoc)
+            var reviewDoc = new HtmlDocument();
+            foreach (var reviewNode in reviewNodes)
             {
-                getHtmlDoc.LoadHtml(get1stHtmlDoc.InnerHtml);
+                reviewDoc.LoadHtml(reviewNode.InnerHtml);
 
-                if (getHtmlDoc.DocumentNode.SelectSingleNode(AuthorHtmlDoc) != null)
+                if (reviewDoc.DocumentNode.SelectSingleNode(AuthorHtmlDoc) != null)
                 {
-                    Author = getHtmlDoc.DocumentNode.SelectSingleNode(drAuthor).InnerHtml;
+                    Author = reviewDoc.DocumentNode.SelectSingleNode(drAuthor).InnerHtml;
                 }
 
-                if (getHtmlDoc.DocumentNode.SelectSingleNode(DateHtmlDoc) != null)
+                if (reviewDoc.DocumentNode.SelectSingleNode(DateHtmlDoc) != null)
                 {
-                    Date = getHtmlDoc.DocumentNode.SelectSingleNode(drDate).InnerHtml;
+                    Date = reviewDoc.DocumentNode.SelectSingleNode(drDate).InnerHtml;
                 }
 
-                if (getHtmlDoc.DocumentNode.SelectSingleNode(StarRatingHtmlDoc) != null)
+                if (reviewDoc.DocumentNode.SelectSingleNode(StarRatingHtmlDoc) != null)
                 {
-                    StarRating = getHtmlDoc.DocumentNode.SelectSingleNode(drStarRating).Attributes[Attributes].Value;
+                    StarRating = reviewDoc.DocumentNode.SelectSingleNode(drStarRating).Attributes[Attributes].Value;
                     // Keeps only the first digit run of the rating attribute.
                     StarRating = Regex.Match(StarRating, "\\d+").Value;
                 }
 
                 // The fallback selector is tried only when the main description marker is absent.
-                if (getHtmlDoc.DocumentNode.SelectSingleNode(DescriptionHtmlDoc) != null)
+                if (reviewDoc.DocumentNode.SelectSingleNode(DescriptionHtmlDoc) != null)
                 {
-                    Description = getHtmlDoc.DocumentNode.SelectSingleNode(drDescription).InnerHtml;
+                    Description = reviewDoc.DocumentNode.SelectSingleNode(drDescription).InnerHtml;
                 }
 
-                else if (getHtmlDoc.DocumentNode.SelectSingleNode(DescriptionElseHtmlDoc) != null)
+                else if (reviewDoc.DocumentNode.SelectSingleNode(DescriptionElseHtmlDoc) != null)
                 {
-                    Description = getHtmlDoc.DocumentNode.SelectSingleNode(DescriptionElse).InnerHtml;
+                    Description = reviewDoc.DocumentNode.SelectSingleNode(DescriptionElse).InnerHtml;
                 }
 
                 // Yielded lazily, so the caller can stop at the stored review without parsing the
