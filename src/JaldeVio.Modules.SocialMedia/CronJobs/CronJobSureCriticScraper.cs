@@ -33,7 +33,7 @@ namespace JaldeVio.Modules.SocialMedia.CronJobs
         }
 
         protected override IList<SocialMediaUrlModel> GetItems() =>
-            DatabaseAccess.Instance.GetScrapingUrls("SureCriticReviewsURL");
+            DatabaseAccess.Instance.GetScrapingUrls(ScrapConstants.SureCritic);
 
         /// <summary>
         /// One proxy is taken per run and shared by every client created in that run.

@@ -57,7 +57,7 @@ namespace JaldeVio.Modules.SocialMedia.CronJobs
 
         protected override IList<SocialMediaUrlModel> GetItems()
         {
-            return DatabaseAccess.Instance.GetScrapingUrls("yelp");
+            return DatabaseAccess.Instance.GetScrapingUrls(ScrapConstants.Yelp);
         }
 
         protected override bool Process(SocialMediaUrlModel item)
