@@ -93,7 +93,7 @@ namespace AlriVan.JaldeVio.WPF.ViewModels
 			try
 			{
 				IsBusy = true;
-				var BluhostCredentials = await Task.Run(() => _database.GetBluehostCredentials());
+				var bluehostCredentials = await Task.Run(() => _database.GetBluehostCredentials());
 				var createdEmail = new List<string>();
 
 				if (File.Exists(_filePath))
@@ -105,7 +105,7 @@ namespace AlriVan.JaldeVio.WPF.ViewModels
 				}
 				// Matching is exact and case-sensitive against whole lines, so a recorded line
 				// with other casing or trailing spaces will not hide its account.
-				Items = BluhostCredentials.Where(x => !createdEmail.Contains(x.RSPEmail))
+				Items = bluehostCredentials.Where(x => !createdEmail.Contains(x.RSPEmail))
 					.Select(x => new BindableCredentialModel(x))
 					.ToArray();
 				IsBusy = false;

@@ -63,21 +63,21 @@ namespace AlriVan.JaldeVio.WPF.Views
         /// PortalUserName updates the RSP settings and PortalPassword opens Chrome. Other columns
         /// do nothing. A command's exception is shown in a message box instead of propagating.
         /// </summary>
-        private void datagrid1_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        private void RspSettingsGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            if (datagrid1.SelectedItem == null || datagrid1.CurrentColumn == null)
+            if (RspSettingsGrid.SelectedItem == null || RspSettingsGrid.CurrentColumn == null)
                 return;
 
             if (DataContext is not JetRSPUpdaterPageViewModel vm)
                 return;
 
-            if (datagrid1.CurrentColumn.SortMemberPath.Equals("BigId"))
+            if (RspSettingsGrid.CurrentColumn.SortMemberPath.Equals("BigId"))
             {
                 try
                 {
                     // If the current row is not a SelectableRspSettingsItem, the command receives
                     // null.
-                    var item = datagrid1.CurrentItem as SelectableRspSettingsItem;
+                    var item = RspSettingsGrid.CurrentItem as SelectableRspSettingsItem;
                      vm.ExecuteProcedureCommand.Execute(item);
                 }
                 catch (Exception exception)
@@ -85,11 +85,11 @@ namespace AlriVan.JaldeVio.WPF.Views
                     MessageBox.Show(exception.Message, "Failed to execute procedure");
                 }
             }
-            else if (datagrid1.CurrentColumn.SortMemberPath.Equals("PortalUserName"))
+            else if (RspSettingsGrid.CurrentColumn.SortMemberPath.Equals("PortalUserName"))
             {
                 try
                 {
-                    var item = datagrid1.CurrentItem as SelectableRspSettingsItem;
+                    var item = RspSettingsGrid.CurrentItem as SelectableRspSettingsItem;
                     vm.UpdateRspSettingsCommand.Execute(item);
                 }
                 catch (Exception exception)
@@ -97,11 +97,11 @@ namespace AlriVan.JaldeVio.WPF.Views
                     MessageBox.Show(exception.Message, "Failed to open portal user");
                 }
             }
-            else if (datagrid1.CurrentColumn.SortMemberPath.Equals("PortalPassword"))
+            else if (RspSettingsGrid.CurrentColumn.SortMemberPath.Equals("PortalPassword"))
             {
                 try
                 {
-                    var item = datagrid1.CurrentItem as SelectableRspSettingsItem;
+                    var item = RspSettingsGrid.CurrentItem as SelectableRspSettingsItem;
                     vm.OpenChromeCommand.Execute(item);
                 }
                 catch (Exception exception)
