@@ -31,7 +31,7 @@ namespace AlriVan.JaldeVio.WPF
             .Enrich.WithProperty("IP", NetworkUtils.GetLocalIPAddress())
             .WriteTo.Sink(_sink)
             .WriteTo.Seq(global::JaldeVio.Core.Constants.SeqUrl, apiKey: "YOUR_SEQ_API_KEY")
-            .Enrich.WithProperty("Application", "JaldeVio")
+            .Enrich.WithProperty(global::JaldeVio.Core.Constants.Application, "JaldeVio")
             .CreateLogger();
 
             base.OnStartup(e);

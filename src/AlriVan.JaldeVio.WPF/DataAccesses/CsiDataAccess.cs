@@ -53,9 +53,7 @@ ORDER BY RSPUserName ASC";
         {
             using var connection = GetConnection();
 
-            var sql = SelectCredentialsQuery;
-
-            return connection.Query<BluehostCredentialsModel>(sql);
+            return connection.Query<BluehostCredentialsModel>(SelectCredentialsQuery);
         }
 
         public IEnumerable<BindableRspEmailCreated> GetCreatedEmailList()

@@ -28,8 +28,6 @@ internal static class WebClientFactory
 
         client.UseNewtonsoftJson();
 
-        IWebClient webClient = new ELVIREN.Web.Automation.RestSharp.WebClient(client);
-
-        return webClient;
+        return new ELVIREN.Web.Automation.RestSharp.WebClient(client);
     }
 }
